@@ -1,0 +1,72 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace Welririx.Resources
+{
+	/// <summary>
+	///		Summary description for EmployeeInfo.
+	/// </summary>
+	public abstract class EmployeeInfo : System.Web.UI.UserControl
+	{
+		protected Welririx.UI.Web.Controls.EditBox ebDepartment;
+		protected Welririx.UI.Web.Controls.EditBox ebSection;
+		protected Welririx.UI.Web.Controls.EditBox ebSupervisor;
+		protected Welririx.UI.Web.Controls.CheckBox cbInspector;
+		protected Welririx.UI.Web.Controls.CheckBox cbSupervisor;
+		protected Welririx.UI.Web.Controls.CheckBox cbCrewLeader;
+		protected Welririx.UI.Web.Controls.GroupBox gbDepartmentInfo;
+		protected Welririx.UI.Web.Controls.EditBox ebDayPhone;
+		protected Welririx.UI.Web.Controls.EditBox ebMobileNumber;
+		protected Welririx.UI.Web.Controls.EditBox ebPagerNumber;
+		protected Welririx.UI.Web.Controls.EditBox ebPagerPIN;
+		protected Welririx.UI.Web.Controls.EditBox ebFaxNumber;
+		protected Welririx.UI.Web.Controls.EditBox ebEveningPhone;
+		protected Welririx.UI.Web.Controls.EditBox ebEMailAddress;
+		protected Welririx.UI.Web.Controls.GroupBox gbContactInfo;
+		protected Welririx.UI.Web.Controls.EditBox ebHomeAddress;
+		protected Welririx.UI.Web.Controls.EditBox ebCity;
+		protected Welririx.UI.Web.Controls.EditBox ebState;
+		protected Welririx.UI.Web.Controls.EditBox ebPostalCode;
+		protected Welririx.UI.Web.Controls.GroupBox gbHomeAddressInfo;
+		protected System.Web.UI.WebControls.Image DefaultImage;
+		protected Welririx.UI.Web.Controls.EditBox ebHireDate;
+		protected Welririx.UI.Web.Controls.EditBox ebExpireDate;
+		protected Welririx.UI.Web.Controls.EditBox ebRate;
+		protected Welririx.UI.Web.Controls.EditBox ebBenefitRate;
+		protected Welririx.UI.Web.Controls.EditBox ebSocialSecurityNumber;
+		protected Welririx.UI.Web.Controls.GroupBox gbBudgetInfo;
+		protected Welririx.UI.Web.Controls.GroupBox gbDefaultImage;
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// Put user code to initialize the page here
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+	}
+}

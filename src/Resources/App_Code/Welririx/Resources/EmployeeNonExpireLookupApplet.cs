@@ -1,0 +1,28 @@
+using System.Security;
+using System.Security.Cryptography;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.Search;
+
+namespace Welririx.Resources
+{
+    public class EmployeeNonExpireLookupApplet : SearchApplet
+    {
+        protected override Result PerformSearch(DBOperativeCollection wheres, bool substitute)
+        {
+            if (wheres == null)
+                wheres = new DBOperativeCollection();
+
+            DBOperativeCollection _oExpireWhere = new DBOperativeCollection();
+            _oExpireWhere.Add(new IDOperativeByCommonID("Resources", "Employee.ExpireDate", ComparisonOperator.IsNull, "null"));
+            _oExpireWhere.Add(new IDOperativeByCommonID("Resources", "Employee.ExpireDate", ComparisonOperator.GreaterThanOrEqualTo, ServerApplication.GetDateToday()));
+            wheres.Add(new IDOpNestCollection(_oExpireWhere, Concatinator.AND, Concatinator.OR));
+
+            return base.PerformSearch(wheres, substitute);
+        }
+
+
+    }
+}
