@@ -96,7 +96,7 @@ namespace Welririx.Resources
 			col.Add(new IDOperativeByCommonID("Resources", "Employee.ExpireDate", ComparisonOperator.IsNull, "null"));
 			col.Add(new IDOperativeByCommonID("Resources", "Employee.ExpireDate", ComparisonOperator.Greater,
 				ServerApplication.GetDateToday()));
-			wheres.Add(new IDOpNestCollection(col, Concatinator.Or, Concatinator.And));
+			wheres.Add(new IDOpNestCollection(col, Concatinator.And, Concatinator.Or));
 
 			return base.PerformSearch(wheres, substitute);
 		}
@@ -348,7 +348,7 @@ namespace Welririx.Resources
 				if (thumb != null && thumbpath != null && thumb.Length > 0 && thumbpath.Length > 0)
 				{
 					url = "http://" + System.Net.Dns.GetHostName() + "/" + thumbpath + "/" + thumb;
-					ret = SetControlAttribute("_ctl3_DefaultImage", "ImageUrl", "src", url);
+					ret = SetControlAttribute((string)this.GetStateValue("DefaultImgID"), "ImageUrl", "src", url);
 				}
 			}
 
@@ -357,7 +357,7 @@ namespace Welririx.Resources
 
 		public Result UpdateableCheckRule()
 			{
-				int iCellCount =1;
+				int iCellCount =-1;
 				GridState gs	= StaticMethods.GridState(GetControlValue(VContext.SourceID));
 				if(gs != null)
 				{
@@ -386,7 +386,7 @@ namespace Welririx.Resources
 			if (ValidatePageControls() && objEmployee != null)
 			{
                 ret = ValidateChildApplets();
-                if (ret.IsSuccess && ret.Severity == ResultSeverity.Removed)
+                if (ret.IsSuccess && ret.Severity == ResultSeverity.Information)
                 {
 				ret = objEmployee.UpdateTransaction();
 
@@ -550,7 +550,7 @@ namespace Welririx.Resources
 					objEmpRateHist.BenefitRate = benRate;
 					objEmpRateHist.Comments = comments;
 
-					objEmpRateHist.Employee.EmployeeID = CurrentUser.Employee.EmployeeID;
+					objEmpRateHist.Employee.EmployeeID = obj.EmployeeID;
 					objEmpRateHist.BeginTransaction("AddEmpRateHist");
 					ret = objEmpRateHist.Add();
 					if (ret.IsSuccess)

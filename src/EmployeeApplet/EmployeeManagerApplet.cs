@@ -12,7 +12,6 @@ using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using WelririxUtil = Welririx.Utility.Util;
 
 namespace Welririx.Resources
 {

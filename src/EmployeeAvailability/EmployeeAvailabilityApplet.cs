@@ -56,7 +56,7 @@ namespace Welririx.Resources
 				{
 					int avKey = Converter.CastToInt(sKey);
 					IAvailability availability = (IAvailability) CompList.GetByID(cs_AvailabilityBind);
-					if (availability != null && avKey > 1)
+					if (availability != null && avKey > 0)
 					{
 						availability.ResourceAvailabilityKey = avKey;
 						result += availability.LoadByKey();

@@ -6,7 +6,6 @@ namespace Welririx.Resources
 	using Welririx.UI.Web;
 	using Welririx.Core;
 	using Welririx.Core.Business;
-	using Welririx.Core.Form.Data;
 	using System.ComponentModel;
 
 	/// <summary>

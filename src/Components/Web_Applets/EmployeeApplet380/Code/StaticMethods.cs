@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using Welririx.Core;
-using Welririx.Core.ResData;
 using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.Core.Form.Data;
 
 namespace Welririx.Resources
 {

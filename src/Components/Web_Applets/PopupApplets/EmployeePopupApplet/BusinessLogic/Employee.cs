@@ -1,14 +1,7 @@
 using System;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Messaging;
-using Welririx.Core.Messaging.Envelopes;
-using Welririx.Core.ResData;
-using Welririx.Core.Message;
 using System.Web.Security;
-using Welririx.Core.Composition;
-using Welririx.Core.Security;
-using Welririx.Core.ResLocation;
 
 namespace Welririx.Core.Employee
 {

@@ -70,13 +70,13 @@ namespace Welririx.Resources
                 { wheres = new DBOperativeCollection(); }
 
 
-                empExpireColl.Add(new IDOperativeByCommonID("Resources", "Employee.ExpireDate", ComparisonOperator.NotUsed, "null"));
+                empExpireColl.Add(new IDOperativeByCommonID("Resources", "Employee.ExpireDate", ComparisonOperator.IsNull, "null"));
                 empExpireColl.Add(new IDOperativeByCommonID("Resources", "Employee.ExpireDate", ComparisonOperator.GreaterEqualThan, ServerApplication.GetDateToday()));
-                wheres.Add(new IDOpNestCollection(empExpireColl, Concatinator.And, Concatinator.BlankOp));
+                wheres.Add(new IDOpNestCollection(empExpireColl, Concatinator.And, Concatinator.Or));
 
-                empHireColl.Add(new IDOperativeByCommonID("Resources", "Employee.HireDate", ComparisonOperator.NotUsed, "null"));
+                empHireColl.Add(new IDOperativeByCommonID("Resources", "Employee.HireDate", ComparisonOperator.IsNull, "null"));
                 empHireColl.Add(new IDOperativeByCommonID("Resources", "Employee.HireDate", ComparisonOperator.SmallerEqualThan, ServerApplication.GetDateToday()));
-                wheres.Add(new IDOpNestCollection(empHireColl, Concatinator.And, Concatinator.BlankOp));
+                wheres.Add(new IDOpNestCollection(empHireColl, Concatinator.And, Concatinator.Or));
             }
 
             return base.PerformSearch(wheres, false);
