@@ -188,9 +188,13 @@ namespace Welririx.UI.Web
 		public static List<VisualApplet> Applets { get; } = new List<VisualApplet>();
 		public static List<PageCommand> Issued { get; } = new List<PageCommand>();
 		public static Hashtable Session { get; } = new Hashtable();
-		public static Hashtable ControlValues { get; private set; } = new Hashtable();
 		public static string SourceID { get; internal set; } = "";
-		public static string Data { get; private set; } = "";
+
+		/// <summary>The values the top window posts, by control name.</summary>
+		public static Hashtable ControlValues => new Hashtable(Top?.Controls.Where(c => c.Value != null).ToDictionary(c => c.Name, c => c.Value) ?? new Dictionary<string, object>());
+
+		/// <summary>The client data the top window posts: its trees' selections.</summary>
+		public static string Data => string.Concat(Top?.Controls.Where(c => c.Selection != null).Select(c => "sel:@" + c.Selection.ActionNodeId + "@;") ?? new string[0]);
 		public static Window Top => Windows.LastOrDefault();
 
 		/// <summary>Closes every window and applet.</summary>
@@ -299,13 +303,8 @@ namespace Welririx.UI.Web
 			foreach (VisualApplet oApplet in Applets.Where(a => a.Saved).ToList())
 				oApplet.Retrieve();
 			Result oResult = Result.Success;
-			List<ViewControl> oControls = Top?.Controls ?? new List<ViewControl>();
-			foreach (ViewControl oControl in oControls.Where(c => c.Text != c.Shown))
+			foreach (ViewControl oControl in (Top?.Controls ?? new List<ViewControl>()).Where(c => c.Text != c.Shown))
 				oResult += oControl.Post();
-			ControlValues = new Hashtable();
-			foreach (ViewControl oControl in oControls.Where(c => c.Value != null))
-				ControlValues[oControl.Name] = oControl.Value;
-			Data = string.Concat(oControls.Where(c => c.Selection != null).Select(c => "sel:@" + c.Selection.ActionNodeId + "@;"));
 			try
 			{
 				oResult += fWork();

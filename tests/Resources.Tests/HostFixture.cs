@@ -30,7 +30,7 @@ namespace Welririx.Resources.Tests
 		/// <summary>
 		/// Runs the commands; returns what the last one printed.
 		/// </summary>
-		protected string Run(params string[] asCommands) => asCommands.Select(Host.Execute).Last();
+		protected string Run(params string[] asCommands) => asCommands.Select(Host.Execute).ToList().Last();
 
 		/// <summary>
 		/// The stored value of a row's column, read back from the data file.
