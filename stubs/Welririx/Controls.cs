@@ -297,13 +297,13 @@ namespace Welririx.UI.Web.Controls
 	{
 		public CmdSetPageLevelMsg(string sTitle, string sMessage, bool bInformation) : base("PageLevelMsg " + sTitle + ": " + sMessage) { }
 
-		internal override void Apply(Window oWindow) => oWindow.PageMessage = ToString().Substring(13);
+		internal override void Apply(Window oWindow) => oWindow.Messages[""] = ToString().Substring(13);
 	}
 
 	public class CmdUpdateRecordSuccess : PageCommand
 	{
 		public CmdUpdateRecordSuccess() : base("UpdateRecordSuccess") { }
 
-		internal override void Apply(Window oWindow) => oWindow.PageMessage = "Record updated";
+		internal override void Apply(Window oWindow) => oWindow.Messages[""] = "Record updated";
 	}
 }

@@ -97,7 +97,7 @@ namespace Welririx.UI.Web
 			Shown = Text;
 		}
 
-		/// <summary>The rows a grid shows: search results, a table, or the bound collection.</summary>
+		/// <summary>The rows a grid shows: search results, a table, or the bound collection, less the rows deleted in it.</summary>
 		internal object Source => Results ?? (Resolve(out object oTarget, out string sPath) ? PropertyPath.Get(oTarget, sPath) : null);
 
 		public List<GridState.GridRow> Rows()
@@ -108,7 +108,7 @@ namespace Welririx.UI.Web
 				case DataTable oTable:
 					return oTable.Rows.Cast<DataRow>().Select(r => MakeRow(r[0], oColumns.Select(c => oTable.Columns.Contains(c.ID) ? r[c.ID] : null))).ToList();
 				case IComponentCollection oItems:
-					return oItems.Cast<Component>().Select(i => MakeRow(i.KeyValue, oColumns.Select(c => i.GetProperty(c.Bind)))).ToList();
+					return oItems.Cast<Component>().Where(i => !State.DeletedKeys.Contains(i.KeyValue)).Select(i => MakeRow(i.KeyValue, oColumns.Select(c => i.GetProperty(c.Bind)))).ToList();
 				default:
 					return new List<GridState.GridRow>();
 			}
@@ -158,7 +158,7 @@ namespace Welririx.UI.Web
 		public List<ViewControl> Controls { get; } = new List<ViewControl>();
 		public Dictionary<string, VisualApplet> Contained { get; } = new Dictionary<string, VisualApplet>();
 		public Dictionary<string, string> Messages { get; } = new Dictionary<string, string>();
-		public string PageMessage { get; internal set; }
+		public string PageMessage => Messages.TryGetValue("", out string sMessage) ? sMessage : null;
 		public string Caption => Title ?? Page.HeaderTitle ?? Path.GetFileName(Url);
 
 		/// <summary>The control of that name, else of that id.</summary>
@@ -303,6 +303,7 @@ namespace Welririx.UI.Web
 			foreach (VisualApplet oApplet in Applets.Where(a => a.Saved).ToList())
 				oApplet.Retrieve();
 			Result oResult = Result.Success;
+			Top?.Messages.Clear();
 			foreach (ViewControl oControl in (Top?.Controls ?? new List<ViewControl>()).Where(c => c.Text != c.Shown))
 				oResult += oControl.Post();
 			try
