@@ -89,11 +89,12 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		/// <summary>Shows the bound value.</summary>
+		/// <summary>Shows the bound value, where the bind names one.</summary>
 		internal void Read()
 		{
-			if (IsInput && Resolve(out object oTarget, out string sPath) && sPath.Length > 0)
-				Text = Converter.Format(PropertyPath.Get(oTarget, sPath));
+			object oValue = IsInput && Resolve(out object oTarget, out string sPath) && sPath.Length > 0 ? PropertyPath.Get(oTarget, sPath) : null;
+			if (oValue != null)
+				Text = Converter.Format(oValue);
 			Shown = Text;
 		}
 
