@@ -124,7 +124,7 @@ namespace Welririx.UI.Web
 
 		/// <summary>The folder of the module's views.</summary>
 		protected string PagePath => "Resources";
-		protected virtual string PageUrl => PagePath + "/" + GetType().Name + ".aspx";
+		protected virtual string PageUrl => "";
 
 		#region Lifecycle
 

@@ -164,7 +164,7 @@ namespace Welririx.Core.Business
 			if (oField == null)
 			{
 				oField = new TCollection();
-				oField.GetType().GetMethod("SetParent").Invoke(oField, new[] { sParentPath, KeyValue });
+				((IStoredCollection)oField).SetParent(sParentPath, KeyValue);
 				if (AutoLoad)
 					oField.Load();
 			}
@@ -175,6 +175,7 @@ namespace Welririx.Core.Business
 	internal interface IStoredCollection
 	{
 		Type ItemType { get; }
+		void SetParent(string sParentPath, object oParentKey);
 		Result Load(DBOperativeCollection oWheres);
 	}
 
