@@ -244,11 +244,9 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
-		public Result FindByKey(object oKey, ref IComponent oItem) => Find(i => i.KeyValue, oKey, ref oItem);
-
-		protected Result Find(Func<TImpl, object> fKey, object oKey, ref IComponent oItem)
+		public Result FindByKey(object oKey, ref IComponent oItem)
 		{
-			TImpl oFound = m_oItems.Cast<TImpl>().FirstOrDefault(i => Converter.Format(fKey(i)) == Converter.Format(oKey));
+			TImpl oFound = m_oItems.Cast<TImpl>().FirstOrDefault(i => Converter.Format(i.KeyValue) == Converter.Format(oKey));
 			if (oFound == null)
 				return Result.NoDataFound;
 			oItem = oFound;
