@@ -284,12 +284,13 @@ namespace Welririx.UI.Web
 
 		public object GetControlValue(string sName) => Frontend.Windows.AsEnumerable().Reverse().Select(w => w.Find(sName)).FirstOrDefault(c => c != null)?.Value;
 
-		/// <summary>Sets a control's value and posts it through its bind.</summary>
+		/// <summary>Sets a control's value and posts it through its bind; an applet whose window is closed has nothing to set.</summary>
 		public Result SetControlValue(string sName, object oValue)
 		{
-			ViewControl oControl = Frontend.WindowOf(this)?.Find(sName);
+			Window oWindow = Frontend.WindowOf(this);
+			ViewControl oControl = oWindow?.Find(sName);
 			if (oControl == null)
-				return Result.NoDataFound;
+				return oWindow == null ? Result.Success : Result.NoDataFound;
 			oControl.Text = Converter.CastToString(oValue);
 			return oControl.Post();
 		}

@@ -172,6 +172,8 @@ namespace Welririx.UI.Web.Controls
 		public GridRowCollection AddedRows { get; } = new GridRowCollection();
 		public GridRowCollection UpdatedRows { get; } = new GridRowCollection();
 		public ArrayList DeletedKeys { get; } = new ArrayList();
+		/// <summary>The keys deleted in the grid since it was last loaded: their rows stay hidden from one post to the next.</summary>
+		internal ArrayList RemovedKeys = new ArrayList();
 
 		/// <summary>Reloads the grid from its source: the posted changes are done with.</summary>
 		public Result Refresh(bool bReload)
@@ -179,6 +181,7 @@ namespace Welririx.UI.Web.Controls
 			AddedRows.Clear();
 			UpdatedRows.Clear();
 			DeletedKeys.Clear();
+			RemovedKeys.Clear();
 			return Result.Success;
 		}
 	}

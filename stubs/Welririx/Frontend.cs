@@ -109,7 +109,7 @@ namespace Welririx.UI.Web
 				case DataTable oTable:
 					return oTable.Rows.Cast<DataRow>().Select(r => MakeRow(r[0], oColumns.Select(c => oTable.Columns.Contains(c.ID) ? r[c.ID] : null))).ToList();
 				case IComponentCollection oItems:
-					return oItems.Cast<Component>().Where(i => !State.DeletedKeys.Contains(i.KeyValue)).Select(i => MakeRow(i.KeyValue, oColumns.Select(c => i.GetProperty(c.Bind)))).ToList();
+					return oItems.Cast<Component>().Where(i => !State.RemovedKeys.Contains(i.KeyValue)).Select(i => MakeRow(i.KeyValue, oColumns.Select(c => i.GetProperty(c.Bind)))).ToList();
 				default:
 					return new List<GridState.GridRow>();
 			}
@@ -267,7 +267,7 @@ namespace Welririx.UI.Web
 			if (!(oControl?.Control is Grid oGrid))
 				return new Result(4, ResultSeverity.Error, "No grid " + sGrid);
 			SourceID = oControl.Name;
-			GridState oState = new GridState { Bind = oControl.Bind };
+			GridState oState = new GridState { Bind = oControl.Bind, RemovedKeys = oControl.State.RemovedKeys };
 			object oKey = sKey == null ? null : Converter.To(sKey, oControl.KeyType());
 			GridState.GridRow oRow = oControl.Rows().FirstOrDefault(r => sKey != null && Converter.Format(r.Key) == sKey);
 			if (sAction == "add")
@@ -277,7 +277,10 @@ namespace Welririx.UI.Web
 			else if (sAction == "update")
 				oState.UpdatedRows.Add(oRow);
 			else if (sAction == "delete")
+			{
 				oState.DeletedKeys.Add(oKey);
+				oState.RemovedKeys.Add(oKey);
+			}
 			oState.SelectedKey = oKey;
 			if (sAction == "select" && oRow != null)
 				oState.SelectedRows.Add(oRow);
@@ -446,6 +449,8 @@ namespace Welririx.UI.Web
 					aoCall[i] = args[i];
 					iScore += oType == typeof(object) ? 1 : 3;
 				}
+				else if (oType == typeof(bool) && !new[] { "Y", "N", "true", "false" }.Contains(Converter.Format(args[i]), StringComparer.OrdinalIgnoreCase))
+					return null;
 				else
 				{
 					try

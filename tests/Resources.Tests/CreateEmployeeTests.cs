@@ -120,11 +120,12 @@ namespace Welririx.Resources.Tests
 		}
 
 		[Fact]
-		public void DeleteEmployeeFromTheGridDeletesIt()
+		public void DeletingEmployeesFromTheGridOneAfterTheOtherDeletesEach()
 		{
-			string sShow = Run("open Welririx.Resources.EmployeeManagerApplet", "grid EmployeeGrid1 delete E105", "rule DeleteEmployeeRule", "show");
+			string sShow = Run("open Welririx.Resources.EmployeeManagerApplet", "grid EmployeeGrid1 delete E105", "rule DeleteEmployeeRule", "grid EmployeeGrid1 delete E106", "rule DeleteEmployeeRule", "show");
 			Assert.DoesNotContain("E105: E105", sShow);
-			Assert.Equal(0, StoredCount("Employee", "EmployeeID = 'E105'"));
+			Assert.DoesNotContain("E106: E106", sShow);
+			Assert.Equal(0, StoredCount("Employee", "EmployeeID IN ('E105', 'E106')"));
 		}
 	}
 }

@@ -71,7 +71,7 @@ namespace Welririx.Resources.Tests
 			Assert.StartsWith("== Employee Popup - OP (", sShow);
 			AssertRows(sShow, "E100 E102", "E101 E103");
 			AssertRows(Run("rule PerformSearch", "show"), "E100 E102", "E101 E103");
-			Assert.EndsWith("window: none", Run("grid gridEmployeeByJobClass select E102", "rule SelectRecord"));
+			Assert.Equal("ok" + System.Environment.NewLine + "window: none", Run("grid gridEmployeeByJobClass select E102", "rule SelectRecord").Trim());
 		}
 
 		[Fact]
