@@ -7,22 +7,17 @@ namespace Welririx.Resources.Tests
 		private string Click(string sNodeId) => Run("open Welririx.Resources.EmployeeManagerApplet", "node Tree1 " + sNodeId, "rule OnClickNodeRule", "show");
 
 		[Fact]
-		public void TheEmployeesNodeListsTheManagedEmployeesAndAddsAnAvailableOne()
+		public void TheEmployeesNodeListsTheManagedEmployeesAddsAnAvailableOneAndRefusesAManagedOne()
 		{
 			Assert.Contains("UserControlContainer1_gResourceEmployees (gcEmployeeID | gcName)" + System.Environment.NewLine + "    E101: E101 | Jones, Mary", Click("ResEmp.E100"));
 			Assert.EndsWith("window: EmployeePopup.ascx", Run("rule AddEmployee"));
 			Run("set ebLastName b", "rule PerformSearch", "grid gResourceEmployees select E102", "rule SelectRecord");
 			Assert.Contains("E102: E102 | Brown, Alan", Run("show"));
 			Assert.Equal("E100", Stored("EmployeeManager", "[Employee.EmployeeID] = 'E102'", "Manager.EmployeeID"));
-		}
-
-		[Fact]
-		public void AnEmployeeAnotherManagerManagesIsNotAvailable()
-		{
-			Click("ResEmp.E102");
-			string sAdd = Run("rule AddEmployee", "rule PerformSearch", "grid gResourceEmployees select E101", "rule SelectRecord");
-			Assert.Contains("command MessageBox: This employee is already managed by another manager.", sAdd);
-			Assert.Equal("E100", Stored("EmployeeManager", "[Employee.EmployeeID] = 'E101'", "Manager.EmployeeID"));
+			string sAgain = Run("rule AddEmployee", "rule PerformSearch", "grid gResourceEmployees select E101", "rule SelectRecord");
+			Assert.StartsWith("ok", sAgain);
+			Assert.Contains("command MessageBox: This employee is already managed.", sAgain);
+			Assert.Equal(1, StoredCount("EmployeeManager", "[Employee.EmployeeID] = 'E101'"));
 		}
 
 		[Fact]

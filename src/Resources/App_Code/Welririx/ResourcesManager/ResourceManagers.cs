@@ -77,13 +77,13 @@ namespace Welririx.ResourcesManager
 		public IEmployee CurrentManager { get; } = new Employee();
 
 		/// <summary>
-		/// Whether no manager but the current one manages the employee.
+		/// Whether no manager, the current one included, manages the employee yet.
 		/// </summary>
 		public bool IsEmployeeAvailable()
 		{
 			EmployeeManager oManaged = new EmployeeManager();
 			oManaged.Employee.EmployeeID = Employee.EmployeeID;
-			return oManaged.LoadByKey().IsNoDataFound || oManaged.Manager.EmployeeID == CurrentManager.EmployeeID;
+			return oManaged.LoadByKey().IsNoDataFound;
 		}
 
 		public Result AddEmployeeManager() => AddTransaction();
