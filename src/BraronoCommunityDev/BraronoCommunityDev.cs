@@ -363,6 +363,7 @@ namespace Welririx.Resources
 				{
 					foreach (Row cellsCol in gs.UpdatedRows)
 					{
+						iCellCount = -1;
 						foreach (Cell cell in cellsCol.Cells)
 							iCellCount++;
 

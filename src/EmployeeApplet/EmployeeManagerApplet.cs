@@ -384,13 +384,14 @@ namespace Welririx.Resources
 		}
 		public Result ExpireConfirmOKRule()
 		{
+			Result oReturn = Result.Success;
 			IEmployee oEmp = (IEmployee) CompList.GetByID(cs_EmployeeBind);
 			if (oEmp != null)
 			{
-				StaticMethods.UpdateTransaction(oEmp);
+				oReturn = StaticMethods.UpdateTransaction(oEmp);
 			}
 			
-			return CloseModalView("DoExpireEmployee");
+			return oReturn.IsSuccess ? CloseModalView("DoExpireEmployee") : oReturn;
 		}
 
 		public Result DoExpireEmployee()
@@ -920,20 +921,20 @@ namespace Welririx.Resources
 				{
 					oEmployees.MaxCollectionRecords = 0;
 					lResult = oEmployees.Load();
-					lResult = SwapView(cs_MainContainer, PagePath + "/EmployeeGrid.ascx");
+					lResult += SwapView(cs_MainContainer, PagePath + "/EmployeeGrid.ascx");
 				}
 				else if (sNodeId.StartsWith(IDS_NODE_DEPT))
 				{
 					String sDeptCode = sNodeId.Substring(sNodeId.IndexOf(".") + 1);
 					lResult = oEmployees.LoadByDepartment(sDeptCode);
-					lResult = SwapView(cs_MainContainer, PagePath + "/EmployeeGrid.ascx");
+					lResult += SwapView(cs_MainContainer, PagePath + "/EmployeeGrid.ascx");
 				}
 				else if (sNodeId.StartsWith(IDS_NODE_SECT))
 				{
 					String sSectCode = sNodeId.Substring(sNodeId.LastIndexOf(".") + 1);
 					String sDeptCode = sNodeId.Substring(sNodeId.IndexOf(".") + 1, sNodeId.Length - sSectCode.Length - 6);
 					lResult = oEmployees.LoadBySection(sDeptCode, sSectCode);
-					lResult = SwapView(cs_MainContainer, PagePath + "/EmployeeGrid.ascx");
+					lResult += SwapView(cs_MainContainer, PagePath + "/EmployeeGrid.ascx");
 				}
 				else if (sNodeId.StartsWith("Emp"))
 				{

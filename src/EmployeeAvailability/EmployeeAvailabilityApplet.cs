@@ -62,10 +62,14 @@ namespace Welririx.Resources
 						result += availability.LoadByKey();
 					}
 				}
-				catch (Exception) {}
+				catch (Exception e)
+				{
+					result.Add(EmployeeAppletErrors.FailedLoadingMainObjBind, ResultSeverity.Error, e.Message);
+				}
 			}
 
-			result += OpenModalWindow(PageUrl, 425, 356, sTitle);
+			if (result.IsSuccess)
+				result += OpenModalWindow(PageUrl, 425, 356, sTitle);
 			return result;
 		}
 		protected override Result InitialLoad()

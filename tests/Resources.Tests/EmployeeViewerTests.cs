@@ -1,3 +1,5 @@
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
 using Xunit;
 
 namespace Welririx.Resources.Tests
@@ -77,6 +79,10 @@ namespace Welririx.Resources.Tests
 			Run("rule RuleUpdateEmpRateHist");
 			Assert.Equal("41", Stored("EmployeeRateHistory", "EmployeeRateHistoryKey = '2'", "Rate"));
 			Assert.Contains("2: 2 | 2099-01-01 | 41 |", Run("show"));
+			Run("grid gridRateHistory update 2 gcRate=42");
+			ViewControl oGrid = Frontend.Top.Find("gridRateHistory");
+			((GridState)oGrid.Value).UpdatedRows.Add(oGrid.Rows().Find(r => r.Key.Equals(1)));
+			Assert.Contains("error 105010: Record can not be updated. Effective Date has passed!", Run("rule UpdateableCheckRule"));
 		}
 
 		[Fact]

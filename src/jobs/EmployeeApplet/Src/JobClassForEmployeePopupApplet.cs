@@ -52,7 +52,7 @@ namespace Welririx.Resources
                 }
             }
 
-            retVal = base.InitView(true, true, PagePath + "/JobClassForEmployeePopup.ascx", dt);
+            retVal += base.InitView(true, true, PagePath + "/JobClassForEmployeePopup.ascx", dt);
 
             return retVal;
         }
@@ -70,7 +70,7 @@ namespace Welririx.Resources
         public const Int64
             FailedLoadingEmployeeById = 0x101EF2;       //Failed loading employee using key.
         public const Int64
-            FailedLoadingChildNodes = 0x101EF2;       //Failed loading child nodes for tree view.
+            FailedLoadingChildNodes = 0x101EF0;       //Failed loading child nodes for tree view.
         public const Int64
             FailedDeletingObjByKey = 0x101EF1;       //Failed to delete the object using the specified key value.
 

@@ -101,8 +101,8 @@ namespace Welririx.Resources
 							if (item != null)
 							{
 								result = BindGridRowsToComponent(gs, ref item);
-								if (bTransaction)
-									result = UpdateTransaction(item);
+								if (bTransaction && result.IsSuccess)
+									result += UpdateTransaction(item);
 							}
 							gs.Refresh(true);
 						}
@@ -141,9 +141,9 @@ namespace Welririx.Resources
 							gs.Refresh(true);
 							if (bTransaction)
 								result = collection.CommitTransaction();
-							else
-								collection.RollBackTransaction();
 						}
+						else if (bTransaction)
+							collection.RollBackTransaction();
 					}
 				}
 			}
@@ -205,7 +205,7 @@ namespace Welririx.Resources
 
 			result = employee.Attachments.LoadByID();
 			
-			result = employee.Attachments.BeginTransaction();
+			result += employee.Attachments.BeginTransaction();
 			if (result.IsSuccess)
 			{
 				foreach (IEmployeeAttachment link in employee.Attachments)
@@ -215,7 +215,7 @@ namespace Welririx.Resources
 						if (! link.IsDefault.Equals("Y"))
 						{
 							link.IsDefault = "Y";
-							result = link.Update();
+							result += link.Update();
 							attachmentlink = link;
 						}
 						else
@@ -229,7 +229,7 @@ namespace Welririx.Resources
 						if (link.IsDefault.Equals("Y"))
 						{
 							link.IsDefault = "N";
-							result = link.Update();
+							result += link.Update();
 						}
 					}
 				}
@@ -366,6 +366,7 @@ namespace Welririx.Resources
 				catch (Exception e)
 				{
 					VisualApplet.OpenErrorBox(e, VContext.Page);
+					result.Add(1056496, ResultSeverity.Error, "Exception updating record");
 				}
 			}
 			if (result.IsSuccess)

@@ -111,7 +111,8 @@ namespace Welririx.ResourcesManager
 		/// </summary>
 		protected bool IsAvailable()
 		{
-			AssetManager oManaged = (AssetManager)MemberwiseClone();
+			AssetManager oManaged = (AssetManager)System.Activator.CreateInstance(GetType());
+			oManaged.Asset.AssetKey = Asset.AssetKey;
 			return oManaged.LoadByKey().IsNoDataFound;
 		}
 
