@@ -38,59 +38,59 @@ namespace Welririx.Resources
 		private const string cs_EmployeesMoniker = "Welririx.Resources.EmployeeCollection";
 
 		private const string CreateEmployeeRuleName = "CreateEmployeeRule";
-		private static string CreateEmployeeRuleLabel = Load();
+		private static string CreateEmployeeRuleLabel = LoadCreateEmployeeLabel();
 		
 		private const string ExpireEmployeeRuleName = "ExpireEmployeeConfirmRule";
-		private static string ExpireEmployeeRuleLabel = Expire();
+		private static string ExpireEmployeeRuleLabel = LoadExpireEmployeeLabel();
 
 		private const string OpenEmployeeRuleName = "OpenEmployeeViewerRule";
-		private static string OpenEmployeeRuleLabel = Open();
+		private static string OpenEmployeeRuleLabel = LoadOpenEmployeeLabel();
 
 		private const string CreateDepartmentRuleName = "CreateDepartmentRule";
-		private static string CreateDepartmentRuleLabel = Department();
+		private static string CreateDepartmentRuleLabel = LoadCreateDepartmentLabel();
 
 		private const string DeleteDepartmentRuleName = "DeleteDepartmentRule";
-		private static string DeleteDepartmentRuleLabel = DepartmentD();
+		private static string DeleteDepartmentRuleLabel = LoadDeleteDepartmentLabel();
 
 		private const string RefreshNodeRuleName = "RefreshNodeRule";
-		private static string RefreshNodeRuleLabel = Refresh();
+		private static string RefreshNodeRuleLabel = LoadRefreshNodeLabel();
 
-		public static String Load()
+		public static String LoadCreateEmployeeLabel()
 		{
 			String sLocalString = "";
 			Welririx.Core.ServerApplication.Strings.LoadLocalString(ref sLocalString, "CreateEmployee");
 			return sLocalString;
 		}
 		
-		public static String Expire()
+		public static String LoadExpireEmployeeLabel()
 		{
 			String sLocalString = "";
 			Welririx.Core.ServerApplication.Strings.LoadLocalString(ref sLocalString, "ExpireEmployee");
 			return sLocalString;
 		}
 
-		public static String Open()
+		public static String LoadOpenEmployeeLabel()
 		{
 			String sLocalString = "";
 			Welririx.Core.ServerApplication.Strings.LoadLocalString(ref sLocalString, "OpenEmployee");
 			return sLocalString;
 		}
 
-		public static String Department()
+		public static String LoadCreateDepartmentLabel()
 		{
 			String sLocalString = "";
 			Welririx.Core.ServerApplication.Strings.LoadLocalString(ref sLocalString, "CreateDepartment");
 			return sLocalString;
 		}	
 
-		public static String DepartmentD()
+		public static String LoadDeleteDepartmentLabel()
 		{
 			String sLocalString = "";
 			Welririx.Core.ServerApplication.Strings.LoadLocalString(ref sLocalString, "DeleteDepartment");
 			return sLocalString;
 		}	
 
-		public static String Refresh()
+		public static String LoadRefreshNodeLabel()
 		{
 			String sLocalString = "";
 			Welririx.Core.ServerApplication.Strings.LoadLocalString(ref sLocalString, "RefreshRule");
@@ -1217,18 +1217,18 @@ namespace Welririx.Resources
 			// create the parent node
 			String sNodeIdSub = IDS_NODE_EMP + oEmployee.EmployeeID;
 
-			String sDescription, sDeleteName;
+			String sDescription, sBasedOnName;
 			Result lResult = oEmployee.LoadByID();
 			if (oEmployee.Contact.Identity.FirstName.Length > 0 || 
 				oEmployee.Contact.Identity.LastName.Length > 0)
 			{
 				sDescription = oEmployee.Name;
-				sDeleteName = sDescription;
+				sBasedOnName = sDescription;
 			}
 			else
 			{
 				sDescription = oEmployee.EmployeeID + " (No Name)";
-				sDeleteName = "this";
+				sBasedOnName = "this";
 			}
 
 			TreeNodeWeb TreeNode = new TreeNodeWeb(sNodeIdSub, sDescription);
@@ -1238,7 +1238,7 @@ namespace Welririx.Resources
 						
 			if(CurrentUser.HasAccess(CreateEmployeeAccessCode))
 				TreeNode.ContextMenu.Add(new MenuCommand(
-					"Create Employee Based on " + sDeleteName, 
+					"Create Employee Based on " + sBasedOnName, 
 					CreateEmployeeRuleName));
 
 			if(CurrentUser.HasAccess(ExpireEmployeeAccessCode))

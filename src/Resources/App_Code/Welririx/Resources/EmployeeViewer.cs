@@ -180,10 +180,10 @@ namespace Welririx.Resources
 
 				// Create business objects
 			
-				IEmployee objObj;
-				objObj = (IEmployee)this.NewComponent(cs_EmployeeMoniker);
+				IEmployee objEmployee;
+				objEmployee = (IEmployee)this.NewComponent(cs_EmployeeMoniker);
   
-				CompList.Add(objObj, cs_EmployeeBind);
+				CompList.Add(objEmployee, cs_EmployeeBind);
 
 
 				// Initialize state values
@@ -325,7 +325,7 @@ namespace Welririx.Resources
 			// Based on whether the control is a grid or applet control and context, fill comp list object's properties
 		}
 
-		#region Availability Rules
+		#region Grid, Attachment and Update Rules
 
 			public Result SetDefaultAttachment(params object[] vals)
 		{
@@ -361,13 +361,13 @@ namespace Welririx.Resources
 				GridState gs	= StaticMethods.GridState(GetControlValue(VContext.SourceID));
 				if(gs != null)
 				{
-					foreach (Row cellsCol in gs.UpdatedRows)
+					foreach (Row row in gs.UpdatedRows)
 					{
 						iCellCount = -1;
-						foreach (Cell cell in cellsCol.Cells)
+						foreach (Cell cell in row.Cells)
 							iCellCount++;
 
-						int iValidate    = Convert.ToInt32(cellsCol.Cells[iCellCount].Value);
+						int iValidate    = Convert.ToInt32(row.Cells[iCellCount].Value);
 
 						if(iValidate != 1)
 						{
@@ -476,15 +476,15 @@ namespace Welririx.Resources
 			object obj = GetControlValue(VContext.SourceID);
 			if(obj is GridState)
             {
-				ArrayList y = ((GridState)obj).DeletedKeys;
-				if (y.Count > 0)
+				ArrayList alDeletedKeys = ((GridState)obj).DeletedKeys;
+				if (alDeletedKeys.Count > 0)
 				{
 
 					IEmployee objEmployee			= (IEmployee)this.CompList.GetByID(cs_EmployeeBind);
 
 					if (objEmployee != null)
 					{
-						int iKey = (int)y[0];
+						int iKey = (int)alDeletedKeys[0];
 
 						ret = objEmployee.Inquire();
 				
@@ -493,13 +493,13 @@ namespace Welririx.Resources
 							int iCount = objEmployee.Availabilities.Count;
 							for (int i = 0; i < iCount; i++)
 							{
-								IAvailability objSection =
+								IAvailability objAvail =
 									(IAvailability)objEmployee.Availabilities[i];
-								if ((objSection.ResourceAvailabilityKey == iKey))
+								if ((objAvail.ResourceAvailabilityKey == iKey))
 								{
 									ret += objEmployee.Availabilities.RemoveAt(i);
 									if (ret.IsSuccess)
-										ret += objSection.DeleteTransaction();
+										ret += objAvail.DeleteTransaction();
 									if (!ret.IsSuccess)
 									{
 										break;
