@@ -133,7 +133,7 @@ namespace Welririx.Resources
 							}
 							catch (Exception)
 							{
-								result.Add(1056497, ResultSeverity.Error, "Exception deleting grid rows");
+								result.Add(EmployeeAppletErrors.FailedDeletingObjByKey, ResultSeverity.Error, "Exception deleting grid rows");
 							}
 						}
 						if (result.IsSuccess)
@@ -148,7 +148,7 @@ namespace Welririx.Resources
 				}
 			}
 			else
-				result.Add(1056499, ResultSeverity.Error, "Failed to load employee information");
+				result.Add(EmployeeAppletErrors.FailedLoadingMainObjBind, ResultSeverity.Error, "Failed to load employee information");
 
 			return result;
 		}
