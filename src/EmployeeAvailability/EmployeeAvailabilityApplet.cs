@@ -74,13 +74,11 @@ namespace Welririx.Resources
 		}
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
-			return result;
+			return Result.Success;
 		}
 		protected override Result InitialLoad(string id)
 		{
-			Result result = Result.Success;
-			return result;
+			return Result.Success;
 		}
 		public override Result GetMainBusObjPageCollection(out BusObjPageCollection BusObjColl)
 		{

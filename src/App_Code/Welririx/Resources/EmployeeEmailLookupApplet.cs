@@ -24,19 +24,15 @@ namespace Welririx.Resources
 		#region Ledger Override Members
 		public override Result InitView()
 		{
-			Result oResult = Result.Success;
 			this.DefaultTitle = "Employee Lookup";
 			// initialize the applet when main app page loads: use this page
-			oResult = InitView(true, true, this.PagePath + "/EmployeeEmailLookup.ascx");
-			return oResult;
+			return InitView(true, true, this.PagePath + "/EmployeeEmailLookup.ascx");
 		}
 		#endregion
 		#region Protected Methods
 
 		protected override Result PerformSearch(DBOperativeCollection oWhere, bool substitute)
 		{
-			Result oResult = Result.Success;
-			
 			if(oWhere == null)
 			{
 				
@@ -48,8 +44,7 @@ namespace Welririx.Resources
 
 			oExpireWhere.Add(new IDOperativeByCommonID( "Resources","Employee.ExpireDate",ComparisonOperator.GreaterThanOrEqualTo,ServerApplication.GetDateToday() ) );
 			oWhere.Add(new IDOpNestCollection(oExpireWhere, Concatinator.AND, Concatinator.OR));		
-			oResult = base.PerformSearch(oWhere, substitute);
-			return oResult;
+			return base.PerformSearch(oWhere, substitute);
 		}
 		#endregion
 		#region Private Methods

@@ -22,16 +22,12 @@ namespace Welririx.Resources
 
         public override Result InitView()
         {
-            Result oResult = Result.Success;
-            oResult = base.InitView(true,false, PageUrl);
-            return oResult;
+            return base.InitView(true,false, PageUrl);
         }
 
         protected override Result InitialLoad()
         {
-            Result oResult = Result.Success;
-            oResult = base.InitialLoad();
-            return oResult;
+            return base.InitialLoad();
         }
 
         public override Result PerformSearch()

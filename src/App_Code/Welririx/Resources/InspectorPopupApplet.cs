@@ -24,17 +24,13 @@ namespace Welririx.Resources
 
         public Result InitView(bool modal, bool initialSearch, string moniker, string bind)
         {
-            Result oResult = Result.Success;
-            oResult = base.InitView(modal, initialSearch, PageUrl);
-            return oResult;
+            return base.InitView(modal, initialSearch, PageUrl);
         }
 
 
         protected override Result InitialLoad()
         {
-            Result oResult = Result.Success;
-            oResult = base.InitialLoad();
-            return oResult;
+            return base.InitialLoad();
         }
 
         protected override Result PerformSearch(DBOperativeCollection wheres, bool substitute)

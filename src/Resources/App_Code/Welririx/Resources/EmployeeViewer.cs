@@ -68,20 +68,12 @@ namespace Welririx.Resources
 
 		public override Welririx.Core.Result InitView()
 		{
-			Result ret = Result.Success;
-
-			ret = base.InitView(true, true, PageUrl);
-        
-			return ret;
+			return base.InitView(true, true, PageUrl);
 		}
 
 		protected override Result InitialLoad()
 		{
-			Result ret = Result.Success;
-
-			ret += base.InitialLoad();
-
-			return ret;
+			return base.InitialLoad();
 		}
 
 		protected override Welririx.Core.Result PerformSearch(

@@ -111,11 +111,7 @@ namespace Welririx.Resources
         /// <returns>Result</returns>
         public Result AddEquipment()
         {
-            Result retVal = Result.Success;
-
-            retVal = this.CallChildApplet("Welririx.Resources.AssetPopupApplet", new EventDelegate(OnAddEquipment), 3);
-
-            return retVal;
+            return this.CallChildApplet("Welririx.Resources.AssetPopupApplet", new EventDelegate(OnAddEquipment), 3);
         }
 
         /// <summary>

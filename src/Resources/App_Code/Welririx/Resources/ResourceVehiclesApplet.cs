@@ -111,11 +111,7 @@ namespace Welririx.Resources
         /// <returns>Result</returns>
         public Result AddVehicle()
         {
-            Result retVal = Result.Success;
-
-            retVal = this.CallChildApplet("Welririx.Resources.AssetPopupApplet", new EventDelegate(OnAddVehicle), 37);
-
-            return retVal;
+            return this.CallChildApplet("Welririx.Resources.AssetPopupApplet", new EventDelegate(OnAddVehicle), 37);
         }
 
         /// <summary>

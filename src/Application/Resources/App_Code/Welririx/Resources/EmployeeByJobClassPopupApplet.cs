@@ -36,17 +36,13 @@ namespace Welririx.Resources
 
        public override Result InitView()
        {
-          Result oResult = Result.Success;
-          oResult = base.InitView(true,true, PageUrl);
-          return oResult;
+          return base.InitView(true,true, PageUrl);
        }
 
        public Result InitView(string strJobClass)
        {
-          Result oResult = Result.Success;
           m_strJobClass = strJobClass;
-          oResult = base.InitView(true, true, PageUrl);
-          return oResult;
+          return base.InitView(true, true, PageUrl);
        }
 
        public override Result PerformSearch()

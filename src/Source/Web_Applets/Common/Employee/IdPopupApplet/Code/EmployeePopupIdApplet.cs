@@ -39,9 +39,7 @@ namespace Welririx.Resources
 
         public override Result InitView()
         {
-            Result result = Result.Success;
-            result = InitView(true, true, PageUrl);
-            return result;
+            return InitView(true, true, PageUrl);
         }
 
         public Result InitView(bool bShowExpire)

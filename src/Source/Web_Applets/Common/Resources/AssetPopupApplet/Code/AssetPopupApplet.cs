@@ -24,15 +24,12 @@ namespace Welririx.Resources
 
 		protected override Result PerformSearch(DBOperativeCollection wheres, bool substitute)
 		{
-			Result result = Result.Success;
 			if (wheres == null) { wheres = new DBOperativeCollection(); }
 
 			string TypeCode = GetStateValue("PARENTTYPECODE").ToString();
 			wheres.Add(new IDOperativeByCommonID("AssetManagement", "Asset.AssetType.AssetType", ComparisonOperator.Equal, int.Parse(TypeCode)));
 			
-			result += base.PerformSearch(wheres, substitute);
-			
-			return result;
+			return base.PerformSearch(wheres, substitute);
 		}
 
 		protected override void CleanUpStateSettings()
