@@ -874,7 +874,7 @@ namespace Welririx.Resources
 						{
 							for(int i = 0; i < oEmployee.Availabilities.Count; i++)
 							{
-								IAvailability oAvailability = (IAvailability)oEmployee.Availabilities[i];
+								IAvailability oAvailability = oEmployee.Availabilities[i];
 								if (oAvailability.ResourceAvailabilityKey == iAvailKey)
 								{
 									oReturn += oEmployee.Availabilities.RemoveAt(i);

@@ -201,7 +201,7 @@ namespace Welririx.Core.Business
 
 		public Result Load() => LoadItems(null, null);
 		public Result LoadByID() => Load();
-		public Result Load(params Expression<Func<TItem, object>>[] aoOrder) => Load((Expression<Func<TItem, bool>>)null, aoOrder);
+		public Result Load(params Expression<Func<TItem, object>>[] aoOrder) => Load(null, aoOrder);
 
 		public Result Load(Expression<Func<TItem, bool>> oFilter, params Expression<Func<TItem, object>>[] aoOrder)
 		{

@@ -486,7 +486,7 @@ namespace Welririx.Resources
 							for (int i = 0; i < iCount; i++)
 							{
 								IAvailability objAvail =
-									(IAvailability)objEmployee.Availabilities[i];
+									objEmployee.Availabilities[i];
 								if ((objAvail.ResourceAvailabilityKey == iKey))
 								{
 									ret += objEmployee.Availabilities.RemoveAt(i);
