@@ -628,10 +628,8 @@ namespace Welririx.Resources
 		public Result CreateEmployeeCloseRule()
 		{
 			Result oReturn = Result.Success;
-            object oBtnPressValue = GetStateValue(SaveButtonPressedState) ?? false;
-            object oLastSelNode = GetStateValue(LastSelectedNodeState) ?? IDS_NODE_ROOT;
-            bool bHasSaved = (bool)oBtnPressValue;
-            String sNodeId = (string)oLastSelNode;
+            bool bHasSaved = (bool)(GetStateValue(SaveButtonPressedState) ?? false);
+            String sNodeId = (string)(GetStateValue(LastSelectedNodeState) ?? IDS_NODE_ROOT);
             if (bHasSaved)
                 oReturn = CloseModalView(RefreshNodeRuleName, sNodeId);
             else
