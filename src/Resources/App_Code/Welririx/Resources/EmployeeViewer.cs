@@ -349,13 +349,12 @@ namespace Welririx.Resources
 
 		public Result UpdateableCheckRule()
 			{
-				int iCellCount =-1;
 				GridState gs	= StaticMethods.GridState(GetControlValue(VContext.SourceID));
 				if(gs != null)
 				{
 					foreach (Row row in gs.UpdatedRows)
 					{
-						iCellCount = -1;
+						int iCellCount = -1;
 						foreach (Cell cell in row.Cells)
 							iCellCount++;
 
